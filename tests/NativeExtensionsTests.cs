@@ -1,0 +1,20 @@
+using System;
+using System.Runtime.InteropServices;
+
+public class NativeExtensionsTests
+{
+	static IntPtr Pin(Array array) => GCHandle.Alloc(array, GCHandleType.Pinned).AddrOfPinnedObject();
+
+	[Fact]
+	public void TransformGeoSpriteRotatesTranslatesAndScales()
+	{
+		float[] positions = new float[9], normals = new float[9];
+		byte[] colors = new byte[12];
+		NativeExtensions.transformGeoSprite(Pin(positions), Pin(normals), Pin(colors), 1, Pin(new float[] { 1, 2, 5, 3, 0, 6 }), Pin(new float[] { 1, 0, 0, 0, 1, 1 }), Pin(new float[] { 0.5f, 1 }), 2, Pin(new[] { 1, 0 }), 2, 0, 1, -1, 0, 10, 20, 2, 1, 2, 3, 255);
+		Assert.Equal(new float[] { 0, 0, 0, 10, 23, 6, 8, 21, 5 }, positions);
+		Assert.Equal(new float[] { 0, 0, 0, -2, 0, 1, 0, 2, 0 }, normals);
+		Assert.Equal(new byte[] { 0, 0, 0, 0, 1, 2, 3, 255, 1, 2, 3, 128 }, colors);
+		NativeExtensions.transformGeoSpriteColors(Pin(colors), 0, Pin(new float[] { 0.2f }), 1, Pin(new[] { 0 }), 1, 9, 8, 7, 10);
+		Assert.Equal(new byte[] { 9, 8, 7, 2 }, colors[..4]);
+	}
+}
