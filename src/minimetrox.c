@@ -1,4 +1,7 @@
 #include <math.h>
+#include <stdio.h>
+#include <stdlib.h>
+#include <string.h>
 
 typedef unsigned char byte;
 
@@ -26,4 +29,54 @@ void transformGeoSprite(float *outPositions, float *outNormals, byte *outColors,
 		outNormal[2] = normal[2];
 	}
 	transformGeoSpriteColors(outColors, outIndex, inAlphas, vertexCount, indices, indexCount, red, green, blue, alpha);
+}
+
+static byte *decompressedImage;
+
+void releaseRLEDecompressor(void)
+{
+	free(decompressedImage);
+	decompressedImage = NULL;
+}
+
+static int readLittleEndianInt(const byte *data)
+{
+	return data[0] | data[1] << 8 | data[2] << 16 | (unsigned)data[3] << 24;
+}
+
+byte *decompressRLEData(int *width, int *height, const byte *rleData, int rleDataLength)
+{
+	releaseRLEDecompressor();
+	*width = *height = 0;
+	if (rleDataLength < 8)
+		return NULL;
+	long pixelCount = (long)readLittleEndianInt(rleData) * readLittleEndianInt(rleData + 4), filled = 0;
+	decompressedImage = malloc(4 * pixelCount);
+	for (int offset = 8; offset + 5 <= rleDataLength; offset += 5)
+		for (int run = 0; run < rleData[offset] && filled < pixelCount; run++)
+			memcpy(decompressedImage + 4 * filled++, rleData + offset + 1, 4);
+	if (filled < pixelCount) {
+		releaseRLEDecompressor();
+		return NULL;
+	}
+	*width = readLittleEndianInt(rleData);
+	*height = readLittleEndianInt(rleData + 4);
+	return decompressedImage;
+}
+
+byte *decompressRLEImage(int *width, int *height, const char *filename)
+{
+	FILE *file = fopen(filename, "rb");
+	*width = *height = 0;
+	if (!file)
+		return NULL;
+	fseek(file, 0, SEEK_END);
+	long length = ftell(file);
+	byte *rleData = malloc(length);
+	rewind(file);
+	length = fread(rleData, 1, length, file);
+	fclose(file);
+	byte *image = decompressRLEData(width, height, rleData, length);
+	free(rleData);
+	return image;
 }

@@ -1,9 +1,17 @@
 using System;
+using System.IO;
 using System.Runtime.InteropServices;
 
 public class NativeExtensionsTests
 {
 	static IntPtr Pin(Array array) => GCHandle.Alloc(array, GCHandleType.Pinned).AddrOfPinnedObject();
+
+	static byte[] Read(IntPtr pointer, int length)
+	{
+		byte[] bytes = new byte[length];
+		Marshal.Copy(pointer, bytes, 0, length);
+		return bytes;
+	}
 
 	[Fact]
 	public void TransformGeoSpriteRotatesTranslatesAndScales()
@@ -16,5 +24,20 @@ public class NativeExtensionsTests
 		Assert.Equal(new byte[] { 0, 0, 0, 0, 1, 2, 3, 255, 1, 2, 3, 128 }, colors);
 		NativeExtensions.transformGeoSpriteColors(Pin(colors), 0, Pin(new float[] { 0.2f }), 1, Pin(new[] { 0 }), 1, 9, 8, 7, 10);
 		Assert.Equal(new byte[] { 9, 8, 7, 2 }, colors[..4]);
+	}
+
+	[Fact]
+	public void DecompressRLEFromMemoryAndFile()
+	{
+		byte[] rle = { 3, 0, 0, 0, 1, 0, 0, 0, 2, 1, 2, 3, 4, 1, 5, 6, 7, 8 };
+		File.WriteAllBytes("image.rle", rle);
+		byte[] pixels = { 1, 2, 3, 4, 1, 2, 3, 4, 5, 6, 7, 8 };
+		Assert.Equal(pixels, Read(NativeExtensions.decompressRLEData(out int width, out int height, Pin(rle), rle.Length), 12));
+		Assert.Equal((3, 1), (width, height));
+		Assert.Equal(pixels, Read(NativeExtensions.decompressRLEFile(out width, out height, "image.rle"), 12));
+		Assert.Equal((3, 1), (width, height));
+		Assert.Equal(IntPtr.Zero, NativeExtensions.decompressRLEData(out width, out height, Pin(rle), rle.Length - 5));
+		Assert.Equal(IntPtr.Zero, NativeExtensions.decompressRLEFile(out width, out height, "missing.rle"));
+		NativeExtensions.releaseRLEDecompressor();
 	}
 }
