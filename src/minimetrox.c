@@ -1,3 +1,4 @@
+#include <android/asset_manager.h>
 #include <math.h>
 #include <stdio.h>
 #include <stdlib.h>
@@ -76,6 +77,43 @@ byte *decompressRLEImage(int *width, int *height, const char *filename)
 	rewind(file);
 	length = fread(rleData, 1, length, file);
 	fclose(file);
+	byte *image = decompressRLEData(width, height, rleData, length);
+	free(rleData);
+	return image;
+}
+
+static byte *readWholeAsset(const char *filename, AAssetManager *assetManager, int *length)
+{
+	AAsset *asset = AAssetManager_open(assetManager, filename, AASSET_MODE_BUFFER);
+	if (!asset)
+		return NULL;
+	*length = AAsset_getLength(asset);
+	byte *data = malloc(*length);
+	AAsset_read(asset, data, *length);
+	AAsset_close(asset);
+	return data;
+}
+
+static byte *assetData;
+
+byte *readAsset(const char *filename, AAssetManager *assetManager)
+{
+	int length;
+	free(assetData);
+	return assetData = readWholeAsset(filename, assetManager, &length);
+}
+
+int readAssetLength(const char *filename, AAssetManager *assetManager)
+{
+	int length = -1;
+	free(readWholeAsset(filename, assetManager, &length));
+	return length;
+}
+
+byte *decompressRLEImageAndroid(int *width, int *height, const char *filename, AAssetManager *assetManager)
+{
+	int length = 0;
+	byte *rleData = readWholeAsset(filename, assetManager, &length);
 	byte *image = decompressRLEData(width, height, rleData, length);
 	free(rleData);
 	return image;

@@ -40,4 +40,16 @@ public class NativeExtensionsTests
 		Assert.Equal(IntPtr.Zero, NativeExtensions.decompressRLEFile(out width, out height, "missing.rle"));
 		NativeExtensions.releaseRLEDecompressor();
 	}
+
+	[Fact]
+	public void ReadAssetsAndDecompressRLEAsset()
+	{
+		byte[] rle = { 1, 0, 0, 0, 1, 0, 0, 0, 1, 1, 2, 3, 4 };
+		File.WriteAllBytes("asset.rle", rle);
+		Assert.Equal(13, NativeExtensions.readAssetLength("asset.rle", IntPtr.Zero));
+		Assert.Equal(rle, Read(NativeExtensions.readAsset("asset.rle", IntPtr.Zero), 13));
+		Assert.Equal(-1, NativeExtensions.readAssetLength("missing.rle", IntPtr.Zero));
+		Assert.Equal(rle[9..], Read(NativeExtensions.decompressRLEImageAndroid(out int width, out int height, "asset.rle", IntPtr.Zero), 4));
+		Assert.Equal((1, 1), (width, height));
+	}
 }
